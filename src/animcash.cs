@@ -1,0 +1,29 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+using DG.Tweening;
+
+public class animcash : MonoBehaviour {
+
+	Text cashText;
+
+	void Awake(){
+		cashText = GetComponent<Text> ();
+		cashText.text = "0";
+	}
+
+	// Use this for initialization
+	IEnumerator Start () {
+		// WaitForSeconds uses scaled time, so timeScale 0 would stall this count.
+		Time.timeScale = 1;
+		yield return new WaitForSeconds(2.7f);
+		for(int i = 0;i < 20;i++){
+			yield return new WaitForSeconds(0.025f);
+			cashText.text =(int)Mathf.Lerp(0f,LevelParams.instance.cashReward,(float)i/20f) + "$";
+		}
+		// The loop stops at 19/20, e.g. 950 of 1000.
+		cashText.text = LevelParams.instance.cashReward + "$";
+		yield return new WaitForSeconds(1f);
+	}
+}
