@@ -254,7 +254,6 @@ public class GamePlayManager : MonoBehaviour
             if (PlayerPrefs.GetInt(Constants.kKEYMaxUnlockedLvl) == Constants.currentLevel)
                 PlayerPrefs.SetInt(Constants.kKEYMaxUnlockedLvl, PlayerPrefs.GetInt(Constants.kKEYMaxUnlockedLvl) + 1);
         }
-        GVAnalyticsManager.instance.LogEvent(GVAnalyticsManager.GVAnalyticsEvent.LevelComplete, (Constants.currentLevel + 1));
         // The rate prompt shows on every even zero-based level (1st, 3rd, 5th played) until the
         // player taps rate, which stores RateUs = 1.
         if (Constants.currentLevel % 2 == 0 && PlayerPrefs.GetInt("RateUs") == 0)
@@ -268,8 +267,6 @@ public class GamePlayManager : MonoBehaviour
         string sample = "mode_0_session_1_complete/fail";
         if (_currentMode._haveLevels)
         {
-            // LevelComplete is already logged a few lines above, so levelled modes send this event
-            // twice per completion.
             GVAnalyticsManager.instance.LogEvent(GVAnalyticsManager.GVAnalyticsEvent.LevelComplete, (Constants.currentLevel + 1));
         }
         else

@@ -234,10 +234,10 @@ public class GamePlayUIManager : MonoBehaviour
     //Rewarded Video To Countinue
     private void RewardedVideoToCountinue()
     {
-        // Continues only when the ads manager passes the completion string as its first argument.
-        // Any other result leaves the fail screen up.
+        // Continues only when the ads manager reports the completion string as the callback. Any
+        // other result leaves the fail screen up.
         GVAdsManager.instance.ShowRewardedVideo(new GVAdsManager.OnRewardedComplete(delegate (string network, string callback) {
-            if (network == "incentivized_result_complete")
+            if (callback == "incentivized_result_complete")
             {
                 CountinueFunc();
             }
