@@ -25,7 +25,7 @@ public class timeController : MonoBehaviour
 
     public int GetCurrentTime()
     {
-        return (int)System.Math.Ceiling(timeLeft);
+        return (int)timeLeft;
     }
 
     void Update()

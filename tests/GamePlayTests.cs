@@ -50,7 +50,7 @@ public class GamePlayTests
         Run(OK, "wait 1.5");
         Assert.False(UI._ObjectiveScreen.activeSelf);
         Assert.Equal(GameModeParameters.instance._carPos[0].position, Find("Vehicle0").transform.position);
-        Assert.Equal("59", UI._timerText.text);
+        Assert.Equal("58", UI._timerText.text);
         Assert.True(UI.rccCanvas.activeSelf && GM._RccCamera.activeSelf);
         Transform arrow = Find("Vehicle0Arrow").transform;
         Vector3 expected = (Find("Checkpoint0").transform.position - arrow.position).normalized;
@@ -161,7 +161,7 @@ public class GamePlayTests
         Run(OK, "wait 3.5", "enter Vehicle0 Checkpoint0", "wait 4.1");
         Assert.Equal("200", complete.coinsText.text);
         Assert.Equal("60", complete.totalTimeText.text);
-        Assert.Equal("7", complete.completeTimeText.text);
+        Assert.Equal("8", complete.completeTimeText.text);
         Assert.Equal("0", cash.text);
         Run("wait 3");
         Assert.Matches("^[1-9][0-9]*\\$$", cash.text);
