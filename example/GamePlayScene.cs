@@ -83,7 +83,7 @@ public static class GamePlayScene
         {
             Vector3 at = new Vector3(100 * i, 0, 0);
             levels[i] = Make("Level" + i, false).AddComponent<LevelParams>();
-            levels[i].playerType = types[Math.Min(i, 4) % 4];
+            levels[i].playerType = i < types.Length ? types[i] : SwitchControls.Type.vehicle;
             levels[i].checkPoints = new[] { Parking("Checkpoint" + i, at + new Vector3(0, 0, 50)) };
             levels[i].standingPassengers = levels[i].sittingPassengers = new GameObject[0];
             mode.levels[i] = levels[i].gameObject;
