@@ -194,7 +194,8 @@ public static class GamePlayScene
         {
             return true;
         }
-        GameObject target = GameObject.Find(words.Length == 3 && (words[0] == "enter" || words[0] == "exit") ? words[1] : words[0]);
+        bool trigger = words.Length == 3 && (words[0] == "enter" || words[0] == "exit");
+        GameObject target = GameObject.Find(trigger ? words[1] : words[0]);
         if (words[0] == "show" && words.Length == 1)
         {
             Show();
@@ -206,7 +207,7 @@ public static class GamePlayScene
                 PlayerLoop.RunFrame(Frame);
             }
         }
-        else if (target && words.Length == 3 && (words[0] == "enter" || words[0] == "exit"))
+        else if (target && trigger)
         {
             Collider other = GameObject.Find(words[2])?.GetComponent<Collider>();
             if (other) target.SendMessage(words[0] == "enter" ? "OnTriggerEnter" : "OnTriggerExit", other);
