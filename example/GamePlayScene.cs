@@ -55,11 +55,8 @@ public static class GamePlayScene
         Make("GVAnalyticsManager").AddComponent<GVAnalyticsManager>();
         Make("RCC_SceneManager").AddComponent<RCC_SceneManager>().activePlayerCamera = ui.rcc_camera;
 
+        // The modes wait inactive: OnStartGame turns on the chosen one.
         manager.modes = new[] { LevelMode(manager, ui), FreeDriveMode() };
-        for (int i = 0; i < manager.modes.Length; i++)
-        {
-            manager.modes[i].SetActive(i == Constants.gameMode);
-        }
         PlayerLoop.RunFrame(Frame);
     }
 
@@ -67,7 +64,7 @@ public static class GamePlayScene
     static GameObject LevelMode(GamePlayManager manager, GamePlayUIManager ui)
     {
         int n = Constants.TOTAL_LEVELS;
-        GameModeParameters mode = Make("Mode0").AddComponent<GameModeParameters>();
+        GameModeParameters mode = Make("Mode0", false).AddComponent<GameModeParameters>();
         mode._haveLevels = true;
         mode.levels = new GameObject[n];
         mode.characters = new GameObject[n];
@@ -130,7 +127,7 @@ public static class GamePlayScene
     // Mode 1: free drive, without levels.
     static GameObject FreeDriveMode()
     {
-        GameModeParameters mode = Make("Mode1").AddComponent<GameModeParameters>();
+        GameModeParameters mode = Make("Mode1", false).AddComponent<GameModeParameters>();
         GameObject vehicle = Vehicle("FreeVehicle", false, Vector3.zero);
         vehicle.AddComponent<PassengersHandler>().standingPassengers = Enumerable.Range(0, 3).Select(i => Make("Passenger" + i, false, new Vector3(10 * i, 0, 20))).ToArray();
         mode.levels = new GameObject[0];

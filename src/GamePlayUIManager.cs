@@ -57,9 +57,10 @@ public class GamePlayUIManager : MonoBehaviour
         SetObjective(GamePlayManager.instance.modes[Constants.gameMode].GetComponent<GameModeParameters>().objectiveString[Constants.currentLevel]);
         Time.timeScale = 0;
         _ObjectiveScreen.SetActive(true);
-        // Takes the vehicle for the current level. This needs vehicles[currentLevel] to be
-        // non-null, or Update throws on vTH.
-        vTH = GameModeParameters.instance.vehicles[Constants.currentLevel].GetComponent<VehicleTriggerHandler>();
+        // Takes the vehicle for the current level from the mode, which may still be inactive. An
+        // on-foot level without a vehicle leaves vTH null, and Update shows no parking state.
+        GameObject vehicle = GamePlayManager.instance.modes[Constants.gameMode].GetComponent<GameModeParameters>().vehicles[Constants.currentLevel];
+        vTH = vehicle != null ? vehicle.GetComponent<VehicleTriggerHandler>() : null;
     }
 
     void Update()
@@ -70,7 +71,7 @@ public class GamePlayUIManager : MonoBehaviour
         {
             vTH = rcc_camera.playerCar.transform.GetComponent<VehicleTriggerHandler>();
         }
-        if (vTH.parkingFlag)
+        if (vTH != null && vTH.parkingFlag)
         {
             parkingImage.SetActive(true);
             // Fills 0.01 per frame, so the time to fill depends on frame rate: 100 frames, about

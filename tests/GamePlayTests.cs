@@ -24,6 +24,8 @@ public class GamePlayTests
         Time.timeScale = 1;
         LevelParams.ParkingCheck = 0;
         LevelParams.Morecars_st = LevelParams.ParkingPoint_ST = LevelParams.onetimechk = false;
+        LevelParams.instance = null;
+        GameModeParameters.instance = null;
         Constants.gameMode = mode;
         Constants.currentLevel = level;
         Console.SetOut(log = new StringWriter());
@@ -57,6 +59,7 @@ public class GamePlayTests
         Assert.Equal(expected.y, arrow.forward.y, 4);
         Assert.Equal(expected.z, arrow.forward.z, 4);
         Assert.Contains("Sound: gamePlayBG (loop)", log.ToString());
+        Assert.DoesNotContain("Exception", log.ToString());
     }
 
     [Theory]
@@ -76,6 +79,11 @@ public class GamePlayTests
             Assert.True(Find("Character1").activeSelf);
             Assert.False(GM._currentVehicle.activeSelf);
             Assert.Equal(GameModeParameters.instance._carPos[1].position, GM._currentVehicle.transform.position);
+
+            // An on-foot level may have no vehicle in its slot.
+            GameModeParameters.instance.vehicles[1] = null;
+            Run("GamePlayUIManager Start", "wait 0.1");
+            Assert.DoesNotContain("Exception", log.ToString());
         }
     }
 
@@ -312,7 +320,7 @@ public class GamePlayTests
     public void IkPinsAssignedTargetsOnly()
     {
         Start(0, 1);
-        GenericIks iks = GameModeParameters.instance.characters[1].GetComponent<GenericIks>();
+        GenericIks iks = GM.modes[0].GetComponent<GameModeParameters>().characters[1].GetComponent<GenericIks>();
         iks.rightFootIK = null;
         Run(OK, "wait 0.1");
         Assert.Equal(1, iks.animator.GetIKPositionWeight(AvatarIKGoal.LeftHand));
