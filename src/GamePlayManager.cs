@@ -182,11 +182,11 @@ public class GamePlayManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Assumes a levelled mode, since _selectedLevel is only assigned when _haveLevels is true.
+    /// _selectedLevel is only assigned when _haveLevels is true, so modes without levels skip it.
     /// </summary>
     public void GameComplete()                 // On Level Complete
     {
-        if (_selectedLevel._haveCutScene && _selectedLevel.OnLast)
+        if (_currentMode._haveLevels && _selectedLevel._haveCutScene && _selectedLevel.OnLast)
         {
             _selectedLevel.PlayCutScene();
         }
@@ -229,7 +229,7 @@ public class GamePlayManager : MonoBehaviour
     {
         // The wait matches the closing cut scene's length so the complete screen appears after it
         // ends.
-        if (_selectedLevel._haveCutScene && _selectedLevel.OnLast)
+        if (_currentMode._haveLevels && _selectedLevel._haveCutScene && _selectedLevel.OnLast)
         {
             yield return new WaitForSeconds(_selectedLevel._cutSceneDuration);
         }
@@ -241,9 +241,10 @@ public class GamePlayManager : MonoBehaviour
             SoundController.instance.levelCompleteSound();
         }
         SwitchControls.instance.DisableAllControls();
-        // Cash is paid before time stops. Every completion pays again, including replays of
-        // already-cleared levels.
-        playerPrefz.setCash(playerPrefz.getCash() + _selectedLevel.cashReward);
+        // Cash is paid before time stops. Every completion of a level pays again, including
+        // replays of already-cleared levels.
+        if (_currentMode._haveLevels)
+            playerPrefz.setCash(playerPrefz.getCash() + _selectedLevel.cashReward);
         Time.timeScale = 0;
         GamePlayUIManager.instance._LevelCompltScreen.SetActive(true);
         if (PlayerPrefs.GetInt(Constants.kKEYMaxUnlockedLvl) < Constants.TOTAL_LEVELS)

@@ -19,10 +19,10 @@ public class animcash : MonoBehaviour {
 		yield return new WaitForSeconds(2.7f);
 		for(int i = 0;i < 20;i++){
 			yield return new WaitForSeconds(0.025f);
-			cashText.text =(int)Mathf.Lerp(0f,LevelParams.instance.cashReward,(float)i/20f) + "$";
+			cashText.text =(int)Mathf.Lerp(0f,(LevelParams.instance ? LevelParams.instance.cashReward : 0),(float)i/20f) + "$";
 		}
-		// The loop stops at 19/20, e.g. 950 of 1000.
-		cashText.text = LevelParams.instance.cashReward + "$";
+		// The loop stops at 19/20, e.g. 950 of 1000. A mode without levels pays nothing.
+		cashText.text = (LevelParams.instance ? LevelParams.instance.cashReward : 0) + "$";
 		yield return new WaitForSeconds(1f);
 	}
 }

@@ -95,6 +95,11 @@ public class GamePlayTests
         Assert.NotNull(Find("FreeVehicle"));
         Assert.True(GM._RccCamera.activeSelf);
         Assert.All(Enumerable.Range(0, 3), i => Assert.NotNull(Find("Passenger" + i)));
+
+        Run("enter FreeVehicle Checkpoint0", "wait 7.5");
+        Assert.True(UI._LevelCompltScreen.activeSelf);
+        Assert.Contains("Analytics: mode_1_session_1_complete", log.ToString());
+        Assert.Equal("0$", UI._LevelCompltScreen.GetComponent<Text>().text);
     }
 
     [Fact]
