@@ -306,9 +306,8 @@ public class GamePlayUIManager : MonoBehaviour
     public void ImageFading()
     {
         _fadePanel.SetActive(true);
-        // The Color components are floats clamped to 0..1, so 255 and 50 both act as 1 and 044 is
-        // octal-looking but just 44. The result is opaque (0,1,1).
-        _fadePanel.GetComponent<Image>().color = new Color(000, 255, 044, 50);
+        // The byte values are scaled to Color's 0..1 range: a translucent green.
+        _fadePanel.GetComponent<Image>().color = new Color(000 / 255f, 255 / 255f, 044 / 255f, 50 / 255f);
     }
     public void TransformationBtnAppearance(bool flag)
     {
