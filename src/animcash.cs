@@ -17,12 +17,14 @@ public class animcash : MonoBehaviour {
 		// WaitForSeconds uses scaled time, so timeScale 0 would stall this count.
 		Time.timeScale = 1;
 		yield return new WaitForSeconds(2.7f);
+		// A mode without levels pays nothing.
+		int cashReward = LevelParams.instance ? LevelParams.instance.cashReward : 0;
 		for(int i = 0;i < 20;i++){
 			yield return new WaitForSeconds(0.025f);
-			cashText.text =(int)Mathf.Lerp(0f,(LevelParams.instance ? LevelParams.instance.cashReward : 0),(float)i/20f) + "$";
+			cashText.text =(int)Mathf.Lerp(0f,cashReward,(float)i/20f) + "$";
 		}
-		// The loop stops at 19/20, e.g. 950 of 1000. A mode without levels pays nothing.
-		cashText.text = (LevelParams.instance ? LevelParams.instance.cashReward : 0) + "$";
+		// The loop stops at 19/20, e.g. 950 of 1000.
+		cashText.text = cashReward + "$";
 		yield return new WaitForSeconds(1f);
 	}
 }
