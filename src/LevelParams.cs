@@ -57,7 +57,7 @@ public class LevelParams : MonoBehaviour
     {
         if (Constants.currentLevel == 6)
         {
-            StartCoroutine(typingCour());
+            StartCoroutine(WeatherPanelCour());
         }
 
         if (Helicopter)
@@ -98,7 +98,7 @@ public class LevelParams : MonoBehaviour
     /// Level 6 only: after 14.5 s plays the cutscene, waits its duration, then shows the weather
     /// panel and freezes time at timeScale 0.
     /// </summary>
-    IEnumerator typingCour ()
+    IEnumerator WeatherPanelCour()
     {
         yield return new WaitForSeconds(14.5f);
         PlayCutScene();
