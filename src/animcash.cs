@@ -21,7 +21,7 @@ public class animcash : MonoBehaviour {
 		int cashReward = LevelParams.instance ? LevelParams.instance.cashReward : 0;
 		for(int i = 0;i < 20;i++){
 			yield return new WaitForSeconds(0.025f);
-			cashText.text =(int)Mathf.Lerp(0f,cashReward,(float)i/20f) + "$";
+			cashText.text =(int)Mathf.Lerp(0f,cashReward,i/20f) + "$";
 		}
 		// The loop stops at 19/20, e.g. 950 of 1000.
 		cashText.text = cashReward + "$";
